@@ -7,7 +7,7 @@ public class TitleScreen : MonoBehaviour
 
     void Start()
     {
-
+        ResourceLibrary.loadProgress = 0;
     }
     void FixedUpdate()
     {

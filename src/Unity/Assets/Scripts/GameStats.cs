@@ -11,6 +11,7 @@ public static class GameStats {
     public static void Init() {
         uiRoot = GameObject.FindGameObjectWithTag("HUD");
         elapsedTime = 0;
+        killedFoes.Clear();
         killedFoes["Blob"] = 0;
     }
 
