@@ -187,11 +187,12 @@ public class JobTests
         Assert.True(slug.GetComponent<Collider2D>().enabled);
         var blob = Spawn("Blob", new Vector3(0, 1, 0));
         var colour = blob.GetComponent<SpriteRenderer>();
+        float loot = blob.GetComponent<FoeColorAspect>().lootValue;
         Play(2);
         Assert.True(blob == null);
         Assert.Equal(1, GameStats.GetKills("Blob"));
         Assert.Contains(Host.scene, g => g.name == "Explosion" && g.transform.parent == null);
-        Assert.Equal(colour.color.g * 32, TreeHopper.GetComponent<TreeHopperColorSystem>().pixels[1], 3);
+        Assert.Equal(colour.color.g * loot, TreeHopper.GetComponent<TreeHopperColorSystem>().pixels[1], 3);
     }
 
     [Fact]

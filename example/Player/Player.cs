@@ -34,7 +34,7 @@ public static class Player
 
         var treeHopper = Asset(new GameObject("TreeHopper", typeof(Rigidbody2D), typeof(ParticleSystem), typeof(TreeHopperMovement), typeof(TreeHopperColorSystem)) { tag = "TreeHopper" });
         treeHopper.GetComponent<TreeHopperColorSystem>().defaultHelmet = black.gameObject;
-        var foes = new[] { Foe("Blob", 1.0f, 32, 1), Foe("Slug", 0.6f, 64, 2) };
+        var foes = new[] { Foe("Blob", 1.0f, 85, 1), Foe("Slug", 0.6f, 128, 2) };
         var baseZone = Asset(new GameObject("Base", typeof(InitPlayField), typeof(FoeSpawner), typeof(BaseHealth), typeof(Animator)) { tag = "Base" });
         baseZone.GetComponent<FoeSpawner>().foes = foes;
 
