@@ -27,15 +27,15 @@ public static class Player
         Helmet<CyanHelmetBehavior>("CyanHelmet", Color.cyan, 5, 50, "Cyan: Fire1 dashes through the foes near by",
             typeof(ParticleSystem), typeof(TrailRenderer)).splashRadius = 6;
         Helmet<YellowHelmetBehavior>("YellowHelmet", Color.yellow, 50, 0, "Yellow: hold Fire1 to ram", typeof(TrailRenderer));
-        var missile = Asset(new GameObject("Missile", typeof(Rigidbody2D), typeof(ParticleSystem), typeof(SpriteRenderer), typeof(MagentaProjectile)));
+        var missile = Host.MakeAsset(new GameObject("Missile", typeof(Rigidbody2D), typeof(ParticleSystem), typeof(SpriteRenderer), typeof(MagentaProjectile)));
         missile.GetComponent<SpriteRenderer>().color = Color.magenta;
         Helmet<MagentaHelmetBehavior>("MagentaHelmet", Color.magenta, 5, 40, "Magenta: Fire1 fires a missile").missilePrefab = missile;
         Helmet<WhiteHelmetBehavior>("WhiteHelmet", Color.white, 10, 0, "White: a dash through every foe");
 
-        var treeHopper = Asset(new GameObject("TreeHopper", typeof(Rigidbody2D), typeof(ParticleSystem), typeof(TreeHopperMovement), typeof(TreeHopperColorSystem)) { tag = "TreeHopper" });
+        var treeHopper = Host.MakeAsset(new GameObject("TreeHopper", typeof(Rigidbody2D), typeof(ParticleSystem), typeof(TreeHopperMovement), typeof(TreeHopperColorSystem)) { tag = "TreeHopper" });
         treeHopper.GetComponent<TreeHopperColorSystem>().defaultHelmet = black.gameObject;
         var foes = new[] { Foe("Blob", 1.0f, 85, 1), Foe("Slug", 0.6f, 128, 2) };
-        var baseZone = Asset(new GameObject("Base", typeof(InitPlayField), typeof(FoeSpawner), typeof(BaseHealth), typeof(Animator)) { tag = "Base" });
+        var baseZone = Host.MakeAsset(new GameObject("Base", typeof(InitPlayField), typeof(FoeSpawner), typeof(BaseHealth), typeof(Animator)) { tag = "Base" });
         baseZone.GetComponent<FoeSpawner>().foes = foes;
 
         Host.scenes["Title Screen"] = () =>
@@ -114,14 +114,9 @@ public static class Player
         }
     }
 
-    static GameObject Asset(GameObject asset)
-    {
-        return Host.MakeAsset(asset);
-    }
-
     static T Helmet<T>(string name, Color color, float dischargeRate, float dischargePerUse, string description, params Type[] more) where T : HelmetBehavior
     {
-        var helmet = Asset(new GameObject(name, new[] { typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(T) }.Concat(more).ToArray()));
+        var helmet = Host.MakeAsset(new GameObject(name, new[] { typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(T) }.Concat(more).ToArray()));
         helmet.GetComponent<SpriteRenderer>().color = color;
         helmet.GetComponent<SpriteRenderer>().sprite = new Sprite { name = name };
         var behavior = helmet.GetComponent<T>();
@@ -139,7 +134,7 @@ public static class Player
         foe.GetComponent<FoeColorAspect>().lootValue = lootValue;
         foe.GetComponent<FoeColorAspect>().life = life;
         new GameObject("Explosion", typeof(ParticleSystem)).transform.SetParent(foe.transform);
-        return Asset(foe);
+        return Host.MakeAsset(foe);
     }
 
     static void MainCamera(Type script)
