@@ -33,22 +33,22 @@ public class CyanHelmetBehavior : HelmetBehavior {
         attackRoute.Add(thTransform.position, thTransform.eulerAngles.z);
         Vector3 direction = thTransform.up;
         Vector3 position = thTransform.position;
-        int n = 0;
+        int killed = 0;
         foreach (GameObject foe in targets) {
             if ((foe.transform.position - thTransform.position).magnitude > splashRadius) continue;
             Debug.DrawLine(position, foe.transform.position, color, 1.0f);
             Vector3 delta = foe.transform.position - position;
             Vector3 norm = delta.normalized;
-            float angle = Mathf.Atan2(norm.y, norm.x) * 57.29578f  - 90.0f;
+            float angle = Mathf.Atan2(norm.y, norm.x) * Mathf.Rad2Deg - 90.0f;
             attackRoute.Add(position, angle);
             attackRoute.Add(foe.transform.position, angle);
             position = foe.transform.position;
-            n++;
+            killed++;
         }
         attackRoute.Add(position, Vector3.Angle(direction, thTransform.position - position));
         attackRoute.Add(thTransform.position, Vector3.Angle(direction, thTransform.position - position));
         attackRoute.SetDuration(1.0f);
-        if (n != 0) yield return StartCoroutine(attackRoute.Run());
+        if (killed != 0) yield return StartCoroutine(attackRoute.Run());
         charge -= dischargePerUse;
         controller.enabled = true;
         trail.enabled = false;
