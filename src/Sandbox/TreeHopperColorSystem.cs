@@ -95,7 +95,7 @@ public class TreeHopperColorSystem : MonoBehaviour
     private void ChangeHelmet(GameObject prefab)
     {
         GameObject oldHelmet;
-        bool defaultHelmet = false;
+        bool firstHelmet = false;
         try {
             oldHelmet = transform.FindChild("Helmet").gameObject;
             Destroy(oldHelmet);
@@ -104,9 +104,9 @@ public class TreeHopperColorSystem : MonoBehaviour
         catch (NullReferenceException)
         {
             Debug.LogWarning("No helmet exists, actually; Go on");
-            defaultHelmet = true;
+            firstHelmet = true;
         }
-        if (!defaultHelmet)
+        if (!firstHelmet)
         {
             AudioSource.PlayClipAtPoint(ResourceLibrary.GetResource<AudioClip>("SFXTransform"), transform.position);
             var behavior = prefab.GetComponent<HelmetBehavior>();

@@ -22,7 +22,7 @@ public class TreeHopperMovement : MonoBehaviour
         // Modify speed based on input
         speed = Mathf.Clamp(speed + (acceleration * yInput * Time.fixedDeltaTime), 0, topSpeed);
 
-        // Rotate and accelerate the TreeHopper at ueach frame
+        // Rotate and accelerate the TreeHopper at each frame
         transform.Rotate(-transform.forward, torque * xInput * Time.fixedDeltaTime);
         GetComponent<Rigidbody2D>().velocity = speed * transform.up;
     }
