@@ -26,7 +26,7 @@ public class UIColorTank : MonoBehaviour
         UITankBorder = GetComponent<Image>();
         UIContents = transform.FindChild("Pixels").GetComponent<Image>();
         baseColor = new Color(redComponent ? 1 : 0, greenComponent ? 1 : 0, blueComponent ? 1 : 0);
-        UITankBorder.color = (baseColor);
+        UITankBorder.color = baseColor;
         UIContents.color = baseColor/(enabledNow ? 1 : 2);
         UIContents.fillAmount = 0;
         //Set up control
@@ -78,7 +78,7 @@ public class UIColorTank : MonoBehaviour
             components += 1;
         }
         value = value / components;
-        UIContents.fillAmount = (value / 255);
+        UIContents.fillAmount = value / TreeHopperColorSystem.TANK_MAX;
         isFull = (value == TreeHopperColorSystem.TANK_MAX);
     }
 

@@ -79,7 +79,7 @@ public class Route {
         float rotation;
         if (index == instants.Count - 1) {
             Vector4 P = (Vector4) instants[index];
-            position = (Vector3) P;
+            position = P;
             rotation = P[3];
         }
         else {
