@@ -5,9 +5,9 @@ public static class Leaderboards {
     public class Entry {
         public string key;
         public object value;
-        public Entry(string K, object V) {
-            key = K;
-            value = V;
+        public Entry(string key, object value) {
+            this.key = key;
+            this.value = value;
         }
     }
 
@@ -34,8 +34,8 @@ public static class Leaderboards {
     public static bool SetHighScore(string key, string value) {
         foreach (Entry entry in bestScores) {
             if (entry.key == key) {
-                string cv = entry.value as string;
-                if (cv == null || float.Parse(cv) < float.Parse(value)) {
+                string current = entry.value as string;
+                if (current == null || float.Parse(current) < float.Parse(value)) {
                     entry.value = value;
                     return true;
                 }

@@ -5,7 +5,7 @@ public class Route {
 
     private ArrayList instants;
     private float segmentInterval = 0.1f;
-    private float p;
+    private float progress;
     private Transform subject;
 
     public Route() {
@@ -72,9 +72,9 @@ public class Route {
     }
 
     public bool Step() {
-        p = Mathf.Clamp(p + Time.fixedDeltaTime, 0.0f, segmentInterval * (instants.Count - 1));
-        float tileIndex = p / segmentInterval;
-        int index = Mathf.FloorToInt(tileIndex);
+        progress = Mathf.Clamp(progress + Time.fixedDeltaTime, 0.0f, segmentInterval * (instants.Count - 1));
+        float segment = progress / segmentInterval;
+        int index = Mathf.FloorToInt(segment);
         Vector3 position;
         float rotation;
         if (index == instants.Count - 1) {
@@ -85,11 +85,11 @@ public class Route {
         else {
             Vector4 P1 = (Vector4) instants[index];
             Vector4 P2 = (Vector4) instants[index+1];
-            position = Vector3.Lerp(P1, P2, tileIndex - index);
-            rotation = Mathf.LerpAngle(P1[3], P2[3], tileIndex - index);
+            position = Vector3.Lerp(P1, P2, segment - index);
+            rotation = Mathf.LerpAngle(P1[3], P2[3], segment - index);
         }
         subject.position = position;
         subject.rotation = Quaternion.Euler(0.0f, 0.0f, rotation);
-        return p < segmentInterval * (instants.Count - 1);
+        return progress < segmentInterval * (instants.Count - 1);
     }
 }
